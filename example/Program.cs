@@ -117,7 +117,7 @@ public static class Program
 
     static string Run(string[] words)
     {
-        if (words.Length != 2 && !(words.Length == 3 && words[0] == "slider")) return "unknown command: " + string.Join(' ', words);
+        if (words.Length != (words[0] == "slider" ? 3 : 2)) return "not a command: " + string.Join(' ', words);
         float value;
         switch (words[0])
         {

@@ -207,6 +207,7 @@ public class JobTests
         ytrk.mainbutton.OnBellButtonDown();
         Engine.Run(10.5f);
         Assert.Equal(ytrk.maxHealth, ytrk.tpoint);
+        Assert.True(ytrk.fadetitleloader.fadePanel.color.a > 0);
         Assert.Equal("SampleScene", Engine.Scene);
         Engine.Run(1);
         Assert.Equal("Title", Engine.Scene);
