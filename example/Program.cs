@@ -161,11 +161,12 @@ public static class Program
         var ytrk = Engine.Find<ytrkControll>();
         var mainSwitch = Engine.Find<MainSwitch>();
         var shirt = Engine.Find<ShatButton>();
+        var tickleSound = ytrk.GetComponent<AudioSource>();
         Console.WriteLine($"[SampleScene] time {Time.time:0.00}  HandJotai {ytrk.tekirikae.HandJotai}  handKyori {ytrk.tekirikae.handKyori:0.00}  hand sprite {ytrk.tekirikae.Timage?.sprite?.name}");
         Console.WriteLine($"  tpoint {ytrk.tpoint:0.000}  tstack {ytrk.tstack:0.00}  gauge y scale {Engine.Find<GaugeController>().Guage.transform.localScale.y:0.000}");
         Console.WriteLine($"  main button down {ytrk.mainbutton.isButtonDown}  y {ytrk.mainbutton.transform.position.y:0.00}  switch on {mainSwitch.MainSwitchOn}  sprite {mainSwitch.spriterenderer.sprite.name}");
         Console.WriteLine($"  shirt button sprite {shirt.Timage?.sprite?.name}  shirt y {shirt.shat.transform.position.y:0.00}");
-        Console.WriteLine($"  tickle sound {(ytrk.GetComponent<AudioSource>().isPlaying ? "plays" : "off")}  pitch {ytrk.GetComponent<AudioSource>().pitch:0.00}  poke sound {(ytrk.tsunse.isPlaying ? "plays" : "off")}  fade alpha {ytrk.fadetitleloader.fadePanel.color.a:0.00}");
+        Console.WriteLine($"  tickle sound {(tickleSound.isPlaying ? "plays" : "off")}  pitch {tickleSound.pitch:0.00}  poke sound {(ytrk.tsunse.isPlaying ? "plays" : "off")}  fade alpha {ytrk.fadetitleloader.fadePanel.color.a:0.00}");
         Console.WriteLine("  body " + string.Join(" ", ytrk.ytrl.GetComponent<CubismModel>().Parameters.Select(p => p.Value.ToString("0.00"))));
         Console.WriteLine("  head " + string.Join(" ", ytrk.head.GetComponent<CubismModel>().Parameters.Select(p => p.Value.ToString("0.00"))));
     }

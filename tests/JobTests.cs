@@ -20,6 +20,16 @@ public class JobTests
         Engine.Run(0.6f);
     }
 
+    // In tickle mode, the main button held for that long.
+    static ytrkControll HoldTickle(float seconds)
+    {
+        var ytrk = SampleScene();
+        ToTickle(ytrk);
+        ytrk.mainbutton.OnBellButtonDown();
+        Engine.Run(seconds);
+        return ytrk;
+    }
+
     static float Body(ytrkControll ytrk, int index) => ytrk.ytrl.GetComponent<CubismModel>().Parameters[index].Value;
 
     [Fact]
@@ -162,10 +172,7 @@ public class JobTests
     [Fact]
     public void GaugeHeightFollowsTpoint()
     {
-        var ytrk = SampleScene();
-        ToTickle(ytrk);
-        ytrk.mainbutton.OnBellButtonDown();
-        Engine.Run(1);
+        var ytrk = HoldTickle(1);
         ytrk.mainbutton.OnBellButtonUp();
         Engine.Run(0.1f);
         var gauge = Engine.Find<GaugeController>();
@@ -187,10 +194,7 @@ public class JobTests
     [Fact]
     public void TicklingAfterARestRaisesTpointFaster()
     {
-        var ytrk = SampleScene();
-        ToTickle(ytrk);
-        ytrk.mainbutton.OnBellButtonDown();
-        Engine.Run(0.5f);
+        var ytrk = HoldTickle(0.5f);
         float withoutRest = ytrk.tpoint;
         ytrk.mainbutton.OnBellButtonUp();
         Engine.Run(2);
@@ -202,10 +206,7 @@ public class JobTests
     [Fact]
     public void FullGaugeFadesBackToTitle()
     {
-        var ytrk = SampleScene();
-        ToTickle(ytrk);
-        ytrk.mainbutton.OnBellButtonDown();
-        Engine.Run(10.5f);
+        var ytrk = HoldTickle(10.5f);
         Assert.Equal(ytrk.maxHealth, ytrk.tpoint);
         Assert.True(ytrk.fadetitleloader.fadePanel.color.a > 0);
         Assert.Equal("SampleScene", Engine.Scene);
