@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using System.Collections; // Coroutineã使用に必要
+using System.Collections; // Coroutineの使用に必要
 
 
 public class FadeSceneLoader : MonoBehaviour
