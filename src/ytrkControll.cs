@@ -321,7 +321,7 @@ public class ytrkControll : MonoBehaviour
         
         // 小さい揺れの範囲を適用
         bodyHorizontalMinorRange *= minorShakeIntensity;
-        float bodyVerticalMinorRange2 = bodyVerticalMinorRange * minorShakeIntensity;
+        bodyVerticalMinorRange *= minorShakeIntensity;
         
 
         // ビクッと震える値の更新
@@ -365,7 +365,7 @@ public class ytrkControll : MonoBehaviour
         bodyHorizontalValue = Mathf.Clamp(bodyHorizontalValue, -30, 30);
 
         // 小さい揺れとビクッと震える値の合成
-        float bodyVerticalValue = bodyVerticalMinorRange2 + currentTwitchValueY;
+        float bodyVerticalValue = bodyVerticalMinorRange + currentTwitchValueY;
         bodyVerticalValue = Mathf.Clamp(bodyVerticalValue, -30, 30);
 
 
@@ -478,7 +478,7 @@ public class ytrkControll : MonoBehaviour
         
         // 小さい揺れの範囲を適用
         bodyHorizontalMinorRange *= minorShakeIntensity;
-        float bodyVerticalMinorRange2 = bodyVerticalMinorRange * minorShakeIntensity;
+        bodyVerticalMinorRange *= minorShakeIntensity;
         
 
         // ビクッと震える値の更新
@@ -522,7 +522,7 @@ public class ytrkControll : MonoBehaviour
         bodyHorizontalValue = Mathf.Clamp(bodyHorizontalValue, -30, 30);
 
         // 小さい揺れとビクッと震える値の合成
-        float bodyVerticalValue = bodyVerticalMinorRange2 + currentTwitchValueY;
+        float bodyVerticalValue = bodyVerticalMinorRange + currentTwitchValueY;
         bodyVerticalValue = Mathf.Clamp(bodyVerticalValue, -30, 30);
 
 
