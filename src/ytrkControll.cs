@@ -115,7 +115,7 @@ public class ytrkControll : MonoBehaviour
         }else{
             headModel.Parameters[5].Value = 0;
         }
-        if(tpoint == 10)
+        if(tpoint == maxHealth)
         {
             headModel.Parameters[3].Value = 0.6f;
             if(headModel.Parameters[2].Value >= -15)
@@ -125,9 +125,9 @@ public class ytrkControll : MonoBehaviour
            
         }
         
-        if(tpoint > 10)
+        if(tpoint > maxHealth)
         {
-            tpoint = 10;
+            tpoint = maxHealth;
         }
     }
     private void tickle()
